@@ -345,7 +345,7 @@ namespace ContentMapper
         public void UpdateSolutionFile(List<string> ProjectDirs, string pathItem="")
         {
             string buffer = "";
-            string solutionPath = destinationBaseDirName + pathItem + @"\Source\" + @"Reference Design Libraries.sln";
+            string solutionPath = Path.Combine(destinationBaseDirName + pathItem, "Source", "Reference Design Libraries.sln");
             string solutionPathNew = solutionPath + ".new";
 
             if (File.Exists(solutionPath))
@@ -384,9 +384,9 @@ namespace ContentMapper
                             if (!fMetaData)
                             {
                                 // Handle project entries, which are multi-line entries
-                                if (fSkipToEndProject && Regex.IsMatch(line, "EndProject"))
+                                if (fSkipToEndProject)
                                 {
-                                    fSkipToEndProject = false;
+                                    fSkipToEndProject = !Regex.IsMatch(line, "^EndProject$");
                                 }
                                 else if (Regex.IsMatch(line, ".csproj"))
                                 {
