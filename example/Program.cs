@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using ContentMapper;
 using ContentMapper.Utilities;
@@ -32,12 +33,13 @@ namespace ContentMapperExample
 
             string[] paths = wrapper.GetPaths(scenarios, platform, sequencer);
             wrapper.CopyPathArray(paths);
-            foreach (string path in wrapper.GetDestinationPaths(paths))
+            List<string> copied = wrapper.GetDestinationPaths(paths);
+            foreach (string path in copied)
             {
                 Console.WriteLine("Copied: {0}", path);
             }
 
-            wrapper.UpdateSolutionFile(wrapper.GetDestinationPaths(paths));
+            wrapper.UpdateSolutionFile(copied);
             Console.WriteLine("Solution now:");
             Console.WriteLine(File.ReadAllText(Path.Combine(destination, "Source", "Reference Design Libraries.sln")));
 

@@ -42,9 +42,12 @@ static int next_line(const char **pos, char *line, char **name, char **value)
     end = line + strlen(line);
     while (end > line && isspace((unsigned char)end[-1]))
         *--end = '\0';
-    *name = line + 1;
     if (*line == '[' && (end = strchr(line, ']')))
-        return *end = '\0', 1;
+    {
+        *end = '\0';
+        *name = line + 1;
+        return 1;
+    }
     if (*line == ';' || !(end = strchr(line, '=')))
         return 0;
     for (*value = end + 1; isspace((unsigned char)**value); ++*value)
@@ -68,10 +71,12 @@ long WritePrivateProfileString(const char *section, const char *key, const char 
     {
         start = pos;
         kind = next_line(&pos, line, &name, &old);
-        if (kind == 1 && in_section && !done)
-            done = fprintf(f, "%s=%s\n", key, value);
         if (kind == 1)
+        {
+            if (in_section && !done)
+                done = fprintf(f, "%s=%s\n", key, value);
             in_section = !strcasecmp(name, section);
+        }
         if (kind == 2 && in_section && !done && !strcasecmp(name, key))
             done = fprintf(f, "%s=%s\n", key, value);
         else
@@ -129,7 +134,8 @@ int GetPrivateProfileString(const char *section, const char *key, const char *de
     }
     if (section && key)
     {
-        len = strlen(def) < (size_t)size ? (int)strlen(def) : size - 1;
+        n = strlen(def);
+        len = n < size ? n : size - 1;
         memcpy(buffer, def, len);
     }
     buffer[len] = '\0';
