@@ -440,6 +440,7 @@ namespace ContentMapper
                     // Let the user know what went wrong.
                     Console.WriteLine("The file could not be read:");
                     Console.WriteLine(e.Message);
+                    return;
                 }
                 using (StreamWriter sw = new StreamWriter(solutionPathNew))
                 {

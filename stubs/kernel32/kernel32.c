@@ -59,7 +59,8 @@ static int next_line(const char **pos, char *line, char **name, char **value)
     return 2;
 }
 
-/* Sets key=value in [section], adding the file, the section or the key where missing. */
+/* Sets key=value in [section], adding the file, the section or the key where missing;
+   a NULL value removes the key. */
 long WritePrivateProfileString(const char *section, const char *key, const char *value, const char *file)
 {
     char *text = read_file(file), *line = malloc(strlen(text) + 1), *name, *old;
@@ -73,16 +74,16 @@ long WritePrivateProfileString(const char *section, const char *key, const char 
         kind = next_line(&pos, line, &name, &old);
         if (kind == 1)
         {
-            if (in_section && !done)
+            if (in_section && !done && value)
                 done = fprintf(f, "%s=%s\n", key, value);
             in_section = !strcasecmp(name, section);
         }
         if (kind == 2 && in_section && !done && !strcasecmp(name, key))
-            done = fprintf(f, "%s=%s\n", key, value);
+            done = !value || fprintf(f, "%s=%s\n", key, value);
         else
             fwrite(start, 1, pos - start, f);
     }
-    if (f && !done)
+    if (f && !done && value)
     {
         if (*text && pos[-1] != '\n')
             fputc('\n', f);

@@ -150,6 +150,11 @@ namespace ContentMapper.Tests
             wrapper.UpdateSolutionFile(new List<string> { Path.Combine(dst, "Source", "Common") });
 
             Assert.Equal(head + common + global + end + "\n", File.ReadAllText(solution));
+
+            string broken = head + "Project(\"{FAE04EC0-301F-11D3-BF4B-00C04F79EFBC}\") = \"LteTx.csproj\"\n" + end;
+            File.WriteAllText(solution, broken);
+            wrapper.UpdateSolutionFile(new List<string>());
+            Assert.Equal(broken, File.ReadAllText(solution));
         }
     }
 }

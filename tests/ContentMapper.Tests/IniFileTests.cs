@@ -27,6 +27,7 @@ namespace ContentMapper.Tests
         public void WritesAndReadsIndexedValues()
         {
             ini.IniWriteValue("Selection", "Platform", "dotnet");
+            ini.IniWriteIndexedValues("Selection", "Scenario", new[] { "Common", "WlanTx", "LteTx" });
             ini.IniWriteIndexedValues("Selection", "Scenario", new[] { "WlanTx", "LteTx" });
             Assert.Equal(new[] { "WlanTx", "LteTx" }, ini.IniReadIndexedValues("Selection", "Scenario"));
         }

@@ -56,6 +56,11 @@ namespace ContentMapper.Utilities
                 IniWriteValue(Section, Key + id.ToString(), item);
                 ++id;
             }
+            // Remove the entries that a longer list stored before
+            for (int stale = GetKeysInSection(Section).Length; id < stale; ++id)
+            {
+                WritePrivateProfileString(Section, Key + id.ToString(), null, this.path);
+            }
         }
 
         public void IniWriteValue(string Section, string Key, string Value)
