@@ -59,7 +59,7 @@ namespace ContentMapper.Utilities
             // Remove the entries that a longer list stored before
             for (int stale = GetKeysInSection(Section).Length; id < stale; ++id)
             {
-                WritePrivateProfileString(Section, Key + id.ToString(), null, this.path);
+                IniWriteValue(Section, Key + id.ToString(), null);
             }
         }
 
