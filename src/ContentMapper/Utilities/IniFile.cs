@@ -35,7 +35,7 @@ namespace ContentMapper.Utilities
         /// <PARAM name="INIFilePath"></PARAM>
         public IniFile(string INIFilePath)
         {
-            path = new FileInfo(INIFilePath).FullName.ToString();
+            path = new FileInfo(INIFilePath).FullName;
         }
 
         /// <summary>
@@ -94,7 +94,7 @@ namespace ContentMapper.Utilities
         public string IniReadValue(string Section, string Key)
         {
             StringBuilder temp = new StringBuilder(300);
-            int i = GetPrivateProfileString(Section, Key, "", temp, 300, this.path);
+            GetPrivateProfileString(Section, Key, "", temp, 300, this.path);
             return temp.ToString();
 
         }
