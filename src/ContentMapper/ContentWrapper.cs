@@ -45,9 +45,7 @@ namespace ContentMapper
                 scenarioMappingFile = scenarioMappingFileIn;
             else
             {
-               string exceptionMessage = string.Format("Could not find scenario mapping file");
-               CustomException ex       = new CustomException(exceptionMessage);
-               throw ex;
+                throw new CustomException("Could not find scenario mapping file");
             }
 
             FileStream reader = File.Open(scenarioMappingFile, FileMode.Open, FileAccess.Read);
@@ -65,8 +63,7 @@ namespace ContentMapper
                 string exceptionMessage = string.Format("The used keyword <{0}> for <{1}> is not defined in the xml schema!",
                                                         keyword,
                                                         typeof(T).Name);
-                CustomException ex = new CustomException(exceptionMessage);
-                throw ex;
+                throw new CustomException(exceptionMessage);
             }
         }
 
@@ -453,8 +450,7 @@ namespace ContentMapper
         
         static void TestThrow()
         {
-            CustomException ex = new CustomException("Custom exception in TestThrow()");
-            throw ex;
+            throw new CustomException("Custom exception in TestThrow()");
         }
     }
 }
