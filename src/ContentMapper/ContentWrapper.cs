@@ -97,7 +97,7 @@ namespace ContentMapper
                 }
 
                 string sequencerKeyword;
-                if (sequencer.ToLower() == "all")
+                if (sequencer == "all")
                 {
                     sequencerKeyword = ".*";
                 }
@@ -182,7 +182,7 @@ namespace ContentMapper
                     
                     if (match.Success)
                     {
-                        string[] pathList = new string[1];
+                        string[] pathList;
 
                         if (pathType == "TsSearchDirs")
                         {
